@@ -48,7 +48,7 @@ public class MaquinaEscribir : MonoBehaviour
 		// _cadenaLinea1.Length fill only the first line.
 		_caracteresEscritos = 0;
 
-		while (_caracteresEscritos < _cadenaLinea1.Length + _cadenaLinea2.Length - 1)
+		while (_caracteresEscritos < _cadenaLinea1.Length + _cadenaLinea2.Length)
 		{
 			yield return new WaitForSeconds(_retaso);
 			_texto.text = GeneraCadena(_caracteresEscritos++);

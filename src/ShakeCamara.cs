@@ -39,9 +39,9 @@ public class ShakeCamara : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 
 			transform.localPosition = posicion + new Vector3(
-				Random.Range(variacion / 2 * -1, variacion),
-				Random.Range(variacion / 2 * -1, variacion),
-				Random.Range(variacion / 2 * -1, variacion));
+				Random.Range(variacion / 2 * -1, variacion / 2),
+				Random.Range(variacion / 2 * -1, variacion / 2),
+				Random.Range(variacion / 2 * -1, variacion / 2));
 			cuenta++;
 		}
 

@@ -144,6 +144,7 @@ public class IntroTests : PruebaDeEscena
         });
         int segunda = vistos.FindIndex(v => v.texto.StartsWith("Our first\nOPEN DEMO"));
         Assert.True(segunda > 0);
+        Assert.Contains(vistos, v => v.texto == "Our first\nOPEN DEMO COMPO");
         Assert.True(vistos.FindIndex(segunda, v => v.texto == "Our first\n") > segunda);
         Assert.Equal("Our first\nFAST OPEN DEMO COMPO", vistos[^1].texto);
         Assert.All(vistos.Skip(2).Zip(vistos.Skip(1), (despues, antes) => despues.t - antes.t), paso => Assert.Equal(0.1, paso, 0.02));
