@@ -10,7 +10,7 @@ public class ComponentesTests : PruebaDeEscena
         new Vector3((float)Math.Sin(grados * Math.PI / 180), 0, (float)Math.Cos(grados * Math.PI / 180));
 
     [Fact]
-    public void J7_MiniCuboSaleDeLaCaraDeSuDireccionYAvanzaPorElla()
+    public void MiniCuboSaleDeLaCaraDeSuDireccionYAvanzaPorElla()
     {
         var cubo = new GameObject("Cubo");
         var mini = new GameObject("Mini").AddComponent<MiniCubo>();
@@ -31,7 +31,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J8_ShakeCamaraTiemblaTrasLaEsperaYVuelveADondeEstaba()
+    public void ShakeCamaraTiemblaTrasLaEsperaYVuelveADondeEstaba()
     {
         var camara = new GameObject("Camara").AddComponent<ShakeCamara>();
         var reposo = new Vector3(1, 2, 3);
@@ -48,7 +48,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J10_LosGirosSonConstantes()
+    public void LosGirosSonConstantes()
     {
         var circulo = new GameObject("Circulo").AddComponent<CirculoAparicion>();
         var escenario = new GameObject("Escenario").AddComponent<GiroEscenario>();
@@ -62,7 +62,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J11_FxPositionSeApoyaEnLaSuperficieDeDebajoOSeQuedaDondeEsta()
+    public void FxPositionSeApoyaEnLaSuperficieDeDebajoOSeQuedaDondeEsta()
     {
         var suelo = new GameObject("Suelo");
         suelo.AddComponent<BoxCollider>();
@@ -85,7 +85,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J12_GiroYTamanoAlAzarDentroDeSusLimites()
+    public void GiroYTamanoAlAzarDentroDeSusLimites()
     {
         var efectos = Enumerable.Range(0, 20).Select(i =>
         {
@@ -111,7 +111,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J13_FxShakeCameraSacudeLaCamaraYLaDejaEnReposo()
+    public void FxShakeCameraSacudeLaCamaraYLaDejaEnReposo()
     {
         var camara = new GameObject("Camara");
         camara.AddComponent<CameraEffect>();
@@ -127,7 +127,7 @@ public class ComponentesTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J14_RaisingWallLevantaUnaFilaCentradaDelanteDeEl()
+    public void RaisingWallLevantaUnaFilaCentradaDelanteDeEl()
     {
         var pieza = new GameObject("Pieza");
         pieza.SetActive(false);

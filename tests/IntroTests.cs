@@ -34,7 +34,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J1_LaIntroVaDeLaConsolaALaPantallaDeErrorYTermina()
+    public void LaIntroVaDeLaConsolaALaPantallaDeErrorYTermina()
     {
         var pista = Busca<AudioSource>("PistaPrincipal");
         var terremoto = Busca<AudioSource>("Terremoto");
@@ -64,7 +64,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J2_EscapeTerminaEnCualquierMomento()
+    public void EscapeTerminaEnCualquierMomento()
     {
         Assert.True(Corre(1));
         Engine.Press(KeyCode.Escape);
@@ -72,7 +72,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J3_LaConsolaFalsaApareceParpadeaTiemblaYSeVa()
+    public void LaConsolaFalsaApareceParpadeaTiemblaYSeVa()
     {
         SinPrincipal();
         var panel = Busca<RectTransform>("PanelConsola");
@@ -103,7 +103,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J4_LaPresentacionMuestraLasLineasEnOrdenYLasDesvanece()
+    public void LaPresentacionMuestraLasLineasEnOrdenYLasDesvanece()
     {
         SinPrincipal();
         var lineas = new[] { "Linea1", "Linea2", "Linea3", "Linea4" }.Select(Busca<Text>).ToList();
@@ -130,7 +130,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J5_LaMaquinaDeEscribirEscribeBorraYReescribe()
+    public void LaMaquinaDeEscribirEscribeBorraYReescribe()
     {
         SinPrincipal();
         var texto = Busca<Text>("Linea5");
@@ -151,7 +151,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J6_LaAnimacionDelCuboLlegaAlFinalYCongelaElTiempo()
+    public void LaAnimacionDelCuboLlegaAlFinalYCongelaElTiempo()
     {
         SinPrincipal();
         var animacion = Busca<AnimacionCubo>("AnimacionCubo");
@@ -176,7 +176,7 @@ public class IntroTests : PruebaDeEscena
     }
 
     [Fact]
-    public void J9_LaPantallaDeErrorSeMuestraConElTiempoCongeladoYTermina()
+    public void LaPantallaDeErrorSeMuestraConElTiempoCongeladoYTermina()
     {
         Busca<Principal>("Principal").gameObject.SetActive(false);
         var fondo = Busca<Image>("FondoError");
