@@ -230,7 +230,7 @@ public class AnimacionCubo : MonoBehaviour
     /// </summary>
     private void LanzaCubo(int cara)
     {
-        var mini = default(MiniCubo);
+        MiniCubo mini;
 
         if (_miniCubos.Count < _miniCubosMaximos)
         {
